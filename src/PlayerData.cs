@@ -145,7 +145,7 @@ public class PlayerData
 	{
 		// Normal and hard modes save to separate files, survive mode to a third; any other mode
 		// writes nothing.
-		if(GData.gameMode == UIGameMain.eGameMode.noraml)
+		if(GData.gameMode == UIGameMain.eGameMode.normal)
 		{
 			if(GData.isHardMode)
 			{
@@ -295,14 +295,18 @@ public class PlayerData
 
 
 
+	/// <summary>
+	/// Keeps each finished run as "reason_days_draws_ssr", e.g. "1_40_300_2" for a hunger death.
+	/// </summary>
 	public static void writeHistory(int dieType,int days,int drawCount,int SSRCount)
 	{
-		
+		historyList.Add(dieType + "_" + days + "_" + drawCount + "_" + SSRCount);
+		ES2.Save<List<string>>(historyList, "history.txt");
 	}
 
 	public static void loadHistory()
 	{
-		
+		historyList = ES2.Exists("history.txt") ? ES2.Load<List<string>>("history.txt") : new List<string>();
 	}
 
 	public void createInit()
@@ -628,7 +632,7 @@ public class PlayerData
         
 
 		//交易模式刷新交易卡
-        if (GData.gameMode == UIGameMain.eGameMode.noraml || GData.gameMode == UIGameMain.eGameMode.trade)
+        if (GData.gameMode == UIGameMain.eGameMode.normal || GData.gameMode == UIGameMain.eGameMode.trade)
         {
             tradeSys.refresh();
         }

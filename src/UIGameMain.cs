@@ -234,7 +234,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
         daysTxt.text = pd.days + "";
         moneyTxt.text = pd.money + "";
         // Bgm pitch drops to half while any disease is present and returns to 1 when healthy.
-        if (pd.disease != PlayerData.eDisease.no)
+        if (pd.disease != PlayerData.eDisease.normal)
         {
             SoundMgr.instance.bgm.pitch = 0.5f;
             healtTxt.text = "<color=#ff0000>" + LocalizationManager.GetTermTranslation(pd.disease.ToString()) + "</color>";
