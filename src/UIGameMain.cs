@@ -368,6 +368,37 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
         SoundMgr.instance.playEft("sfx/btn", false);
     }
 
+    /// <summary>
+    /// Called by the FadeInOut clip: ends the day, then starts the next one with its money, its
+    /// deals and any illness that began.
+    /// </summary>
+    void nextDayEvent()
+    {
+        int bonus = pd.turnEnd();
+        if (bonus == -1)
+        {
+            delayToDie();
+            return;
+        }
+        pd.turnStart();
+        refreshStore();
+        updatePlayerState();
+        SoundMgr.instance.bgm.DOFade(0.8f, 0.5f);
+        if (gMode == eGameMode.trade && pd.money > GData.tradeModeMaxMoney)
+        {
+            GData.tradeModeMaxMoney = pd.money;
+        }
+        if (bonus > 0)
+        {
+            showTip(string.Format(LocalizationManager.GetTermTranslation("tip_dailymoney"), bonus));
+        }
+        if (msgDc.ContainsKey(PlayerData.SICK))
+        {
+            alert(string.Format(LocalizationManager.GetTermTranslation("tip_sick"), LocalizationManager.GetTermTranslation(pd.disease.ToString())));
+            msgDc.Remove(PlayerData.SICK);
+        }
+    }
+
     public void eatFood()
     {
         if (pd.eatFood())
