@@ -271,12 +271,19 @@ public class PlayerData
 
 	public void delData()
 	{
-		// Only normal or survive files are removed; hard mode is left in place.
+		// Only the save of the mode that was played is removed.
 		if(GData.gameMode == UIGameMain.eGameMode.survive)
 		{
 			if(ES2.Exists("playerDataSurvive.txt"))
 			{
 				ES2.Delete("playerDataSurvive.txt");
+			}
+		}
+		else if(GData.isHardMode)
+		{
+			if(ES2.Exists("hardmode.txt"))
+			{
+				ES2.Delete("hardmode.txt");
 			}
 		}
 		else

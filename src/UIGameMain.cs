@@ -70,8 +70,6 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 
     void Start()
     {
-        AddEvent();
-        StartTime();
         if (gMode==eGameMode.normal && GData.newUser)
         {
             alert(LocalizationManager.GetTermTranslation("tip_genius"));
@@ -473,12 +471,15 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
         int result = pd.treatment();
         if (result < 0)
         {
-            AskAdReward(10, () => {
+            AskAdReward(-result, () => {
                 //获取成功
-                alert(LocalizationManager.GetTermTranslation("tip_fixSick"), () =>
+                if (pd.treatment() > 0)
                 {
-                    comicMovie.CrossFade("comicTreament", 0);
-                });
+                    alert(LocalizationManager.GetTermTranslation("tip_fixSick"), () =>
+                    {
+                        comicMovie.CrossFade("comicTreament", 0);
+                    });
+                }
             });
             // This alert is built right after AskAdReward opens its hint, and Mathf.Abs turns the
             // negative result back into the card id.
@@ -1014,8 +1015,17 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     }
 
     /// <summary>
-    /// Saves the countdown and drops the listener when disabled; StartTime builds a new TimeR,
-    /// while AddEvent only runs from Start.
+    /// Each time the panel opens, the gift button listens again and the countdown goes on from its
+    /// saved time.
+    /// </summary>
+    private void OnEnable()
+    {
+        AddEvent();
+        StartTime();
+    }
+
+    /// <summary>
+    /// Saves the countdown and drops the listener when disabled; OnEnable brings both back.
     /// </summary>
     private void OnDisable()
     {
