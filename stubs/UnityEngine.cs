@@ -223,9 +223,8 @@ namespace UnityEngine
 		public bool mute;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public static class Resources
