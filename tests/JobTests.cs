@@ -175,12 +175,13 @@ public class JobTests
 		Assert.Equal(1, Pd.inv.getCount(payCard));
 		Assert.Equal(1, Pd.inv.getCount(dealCard));
 
+		// The deal may have given food already.
 		Pd.inv.Add(6);
-		int money = Pd.money;
+		int food = Pd.inv.getCount(6), money = Pd.money;
 		Tap("gamePanel/store/sell");
-		Assert.Equal("(1)", Text("gamePanel/sellStore/sell0/card1/count"));
-		Tap("gamePanel/sellStore/sell0/buyBtn2 (1)");
-		Assert.Equal(money + Pd.tradeSys.getPrice(6), Pd.money);
+		Assert.Equal("(" + food + ")", Text("gamePanel/sellStore/sell0/card1/count"));
+		for (int i = 0; i < food; i++) Tap("gamePanel/sellStore/sell0/buyBtn2 (1)");
+		Assert.Equal(money + food * Pd.tradeSys.getPrice(6), Pd.money);
 		Assert.False(Shown("gamePanel/sellStore/sell0/buyBtn2 (1)"));
 
 		Pd.inv.Add(7);
