@@ -319,7 +319,7 @@ public class PlayerData
 	public void createInit()
 	{
 		genius = new GeniusDc();
-		money = 9999999;
+		money = 100;
 		hp = 100;
 		days = 1;
 		water = 100;

@@ -66,7 +66,7 @@ public class JobTests
 		Pd.genius = new GeniusDc(new List<string> { "strong", "camel", "calm" });
 		OnlyDraw(7);
 		Tap("gamePanel/draw");
-		Assert.Equal(9999989, Pd.money);
+		Assert.Equal(90, Pd.money);
 		Assert.Equal("Water x1", Text("gamePanel/inv/t7"));
 		Assert.Equal("You got: Water", Text("gamePanel/tips/text"));
 
