@@ -635,65 +635,65 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
             cardSellObjs[i].transform.Find("card1/tomorrow").GetComponent<Text>().text = LocalizationManager.GetTermTranslation("tomorrow_price") + tomorrowMdc[key];
             cardSellObjs[i].transform.Find("card1/tomorrow").gameObject.SetActive(false);
             Button btn = cardSellObjs[i].transform.Find("buyBtn2 (1)").GetComponent<Button>();
-            // Without at least one of the card the slot shows "(0)" and its sell button is hidden,
-            // and no listener is added.
+            // The listener is set even without the card, since a trade or the business toggle can show
+            // the button again; without the card the slot shows "(0)" and its sell button is hidden.
+            btn.onClick.RemoveAllListeners();
+            Text txt = cardSellObjs[i].transform.Find("card1/count").GetComponent<Text>();
+            btn.onClick.AddListener(() => {
+                SoundMgr.instance.playEft("sfx/btn", false);
+                // Money is added only after consume succeeds, so a failed consume changes
+                // nothing but shows an error.
+                if (pd.inv.consume(cardID, 1))
+                {
+                    pd.money = pd.money + price;
+                    updatePlayerState();
+                    string tipInfo= LocalizationManager.GetTermTranslation("soldout");
+                    showTip(string.Format(tipInfo , CardData.getInfo(cardID), price));
+                    //对应按钮 更新数量
+                    int index = -1;
+                    if (cardID == 6)
+                    {
+                        index=0;
+                    }else if (cardID == 7)
+                    {
+                        index = 1;
+                    }
+                    else if (cardID == 8)
+                    {
+                        index = 2;
+                    }
+                    else if (cardID == 9)
+                    {
+                        index = 3;
+                    }
+                    else if (cardID == 10)
+                    {
+                        index = 4;
+                    }
+                    else if (cardID == 11)
+                    {
+                        index = 5;
+                    }
+                    if (index!=-1)
+                    {
+                        cardSellObjs[index].transform.Find("card1/count").GetComponent<Text>().text = "(" + pd.inv.getCount(cardID) + ")";
+                    }
+                    // The button hides itself once the last copy of the card is sold.
+                    if (!pd.inv.hasCard(cardID, 1))
+                    {
+                        btn.gameObject.SetActive(false);
+                    }
+
+                }
+                else
+                {
+                    alert(LocalizationManager.GetTermTranslation("tip_syserror"));
+                }
+            });
             if (pd.inv.hasCard(key, 1))
             {
                 btn.gameObject.SetActive(true);
-                btn.onClick.RemoveAllListeners();
-                Text txt = cardSellObjs[i].transform.Find("card1/count").GetComponent<Text>();
                 txt.text = "(" + pd.inv.getCount(key) + ")";
-                btn.onClick.AddListener(() => {
-                    SoundMgr.instance.playEft("sfx/btn", false);
-                    // Money is added only after consume succeeds, so a failed consume changes
-                    // nothing but shows an error.
-                    if (pd.inv.consume(cardID, 1))
-                    {
-                        pd.money = pd.money + price;
-                        updatePlayerState();
-                        string tipInfo= LocalizationManager.GetTermTranslation("soldout");
-                        showTip(string.Format(tipInfo , CardData.getInfo(cardID), price));
-                        //对应按钮 更新数量
-                        int index = -1;
-                        if (cardID == 6)
-                        {
-                            index=0;
-                        }else if (cardID == 7)
-                        {
-                            index = 1;
-                        }
-                        else if (cardID == 8)
-                        {
-                            index = 2;
-                        }
-                        else if (cardID == 9)
-                        {
-                            index = 3;
-                        }
-                        else if (cardID == 10)
-                        {
-                            index = 4;
-                        }
-                        else if (cardID == 11)
-                        {
-                            index = 5;
-                        }
-                        if (index!=-1)
-                        {
-                            cardSellObjs[index].transform.Find("card1/count").GetComponent<Text>().text = "(" + pd.inv.getCount(cardID) + ")";
-                        }
-                        // The button hides itself once the last copy of the card is sold.
-                        if (!pd.inv.hasCard(cardID, 1))
-                        {
-                            btn.gameObject.SetActive(false);
-                        }
-
-                    }
-                    else
-                    {
-                        alert(LocalizationManager.GetTermTranslation("tip_syserror"));
-                    }
-                });
             }
             else
             {
@@ -899,7 +899,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     public Button giftBagBtn;
     TimeR timeR;
 
-    int giftBagRewardItemID;
+    int giftBagRewardItemID = -1;
 
     /// <summary>
     /// 匣子 事件 1 ：随机匣子

@@ -184,6 +184,16 @@ public class JobTests
 		Assert.Equal(money + food * Pd.tradeSys.getPrice(6), Pd.money);
 		Assert.False(Shown("gamePanel/sellStore/sell0/buyBtn2 (1)"));
 
+		// A deal for a card not held when the sell store opened shows its sell button, which sells.
+		int k = Pd.tradeSys.todayDealCardDc.Keys.ElementAt(1) == 6 ? 2 : 1;
+		int card = Pd.tradeSys.todayDealCardDc.Keys.ElementAt(k);
+		string name = UIMgr.instance.gameMain.cardObjs[k].name;
+		Pd.inv.Add(int.Parse(name.Split('_')[0]), int.Parse(name.Split('_')[1]));
+		Tap("gamePanel/store/" + name + "/buyBtn2 (1)");
+		money = Pd.money;
+		Tap("gamePanel/sellStore/sell" + (card - 6) + "/buyBtn2 (1)");
+		Assert.Equal(money + Pd.tradeSys.getPrice(card), Pd.money);
+
 		Pd.inv.Add(7);
 		Tap("gamePanel/sellStore/bussiness");
 		Assert.True(Shown("gamePanel/sellStore/sell1/card1/tomorrow"));
@@ -496,6 +506,18 @@ public class JobTests
 		Wait(1);
 		NewGame();
 		Assert.True(Shown("gamePanel/giftBag"));
+
+		// The first tap of a launch rolls the gift, which is not always the first card.
+		Launch();
+		NewGame();
+		Tap("gamePanel/giftBag");
+		for (int i = 0; i < 30 && Hint.Contains(">N card<"); i++)
+		{
+			Launch();
+			NewGame();
+			Tap("gamePanel/giftBag");
+		}
+		Assert.DoesNotContain(">N card<", Hint);
 	}
 
 	[Fact]
