@@ -981,13 +981,12 @@ public class PlayerData
     }
     public void SaveLocalTime()
     {
-        // A file time is too large for a float to hold exactly, so the read-back value is only
-        // approximate.
-        PlayerPrefs.SetFloat(LocalTime, (float)System.DateTime.Now.ToFileTime());
+        // Kept as text, since a float cannot hold a file time exactly.
+        PlayerPrefs.SetString(LocalTime, System.DateTime.Now.ToFileTime().ToString());
     }
-    public float GetSaveLocalTime()
+    public long GetSaveLocalTime()
     {
-        return PlayerPrefs.GetFloat(LocalTime);
+        return long.Parse(PlayerPrefs.GetString(LocalTime, "0"));
     }
     public void SaveLocalTimeType(TimeType timeTYpe)
     {
