@@ -18,12 +18,12 @@ public class TradeSystem
 
     public TradeSystem (bool hasLoad)
     {
+        updateGameMode ();
+
         if (!hasLoad) {
             refresh (todayPriceDc);
             refresh (tomorrowPriceDc);
         }
-
-        updateGameMode ();
     }
 
     void updateGameMode ()
@@ -103,15 +103,15 @@ public class TradeSystem
 
             if (type == 0 || type == 2) {
                 if (id == 0) {
-                    todayTradeDc [id] = Random.Range (-7, 7);
+                    todayTradeDc [id] = Random.Range (-7, 8);
                 } else if (id == 1) {
-                    todayTradeDc [id] = Random.Range (-5, 5);
+                    todayTradeDc [id] = Random.Range (-5, 6);
                 } else if (id == 2) {
-                    todayTradeDc [id] = Random.Range (-3, 3);
+                    todayTradeDc [id] = Random.Range (-3, 4);
                 } else if (id == 3) {
-                    todayTradeDc [id] = Random.Range (-2, 2);
+                    todayTradeDc [id] = Random.Range (-2, 3);
                 } else if (id == 4) {
-                    todayTradeDc [id] = Random.Range (-1, 1);
+                    todayTradeDc [id] = Random.Range (-1, 2);
                 }
             } else {
                 todayTradeDc [id] = 0;
