@@ -187,9 +187,10 @@ public class JobTests
 		// A deal for a card not held when the sell store opened shows its sell button, which sells.
 		int k = Pd.tradeSys.todayDealCardDc.Keys.ElementAt(1) == 6 ? 2 : 1;
 		int card = Pd.tradeSys.todayDealCardDc.Keys.ElementAt(k);
-		string name = UIMgr.instance.gameMain.cardObjs[k].name;
-		Pd.inv.Add(int.Parse(name.Split('_')[0]), int.Parse(name.Split('_')[1]));
-		Tap("gamePanel/store/" + name + "/buyBtn2 (1)");
+		GameObject offer = UIMgr.instance.gameMain.cardObjs[k];
+		Pd.inv.Add(int.Parse(offer.name.Split('_')[0]), int.Parse(offer.name.Split('_')[1]));
+		// Two deals can ask for the same cards and so share a name: this deal's own button is pressed.
+		offer.transform.Find("buyBtn2 (1)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		money = Pd.money;
 		Tap("gamePanel/sellStore/sell" + (card - 6) + "/buyBtn2 (1)");
 		Assert.Equal(money + Pd.tradeSys.getPrice(card), Pd.money);
