@@ -33,7 +33,6 @@ public class TotalTime : MonoBehaviour
 	}
 
 	// Also keeps the counters GData gathered since its last save.
-	// Also keeps what GData counted since its last save.
 	void save()
 	{
 		ES2.Save<float>(seconds, FILE);
