@@ -72,12 +72,12 @@ public class PlayerData
 
 	private static PlayerData _instance;
 
-	float tempRmoney;
+	float _tempFatesand;
 
 	public float tempFatesand
 	{
-		get { return tempRmoney; }
-		set { tempRmoney = value; }
+		get { return _tempFatesand; }
+		set { _tempFatesand = value; }
 	}
 
 	List<UnityAction> AdsEvent;
@@ -169,7 +169,7 @@ public class PlayerData
 		writer.Write<int>(mind,"mind");
 		writer.Write<int>((int)disease,"disease");
 		writer.Write<int>(drawCount,"drawcount");
-		writer.Write<float>(tempRmoney,"tempRmoney");
+		writer.Write<float>(_tempFatesand,"tempRmoney");
 
 		Debug.Log(disease.ToString()+(int)disease);
 
@@ -245,7 +245,7 @@ public class PlayerData
 			mind = reader.Read<int>("mind");
 			drawCount = reader.Read<int>("drawcount");
 			disease = (eDisease)reader.Read<int>("disease");
-			tempRmoney = reader.Read<float>("tempRmoney");
+			_tempFatesand = reader.Read<float>("tempRmoney");
 			//这里是交易的
 			tradeSys = new TradeSystem(true);
 			tradeSys.todayDealCardDc = reader.ReadDictionary<int,string>("tradeSys_dealDc");
@@ -293,7 +293,7 @@ public class PlayerData
 				ES2.Delete("playerData.txt");
 			}
 		}
-		writeHistory(dieReason,days,drawCount,inv.getCount(5));
+		writeHistory(dieReason,days,drawCount,inv.getCount((int)ListMgr.eCardsIndex.SSR));
 
 		GData.deadCount++;
 		GData.updateMaxDay(days);
@@ -420,12 +420,12 @@ public class PlayerData
 		int cardID = Utils.rollWeight(cardWeight);
 		drawCount++;
 		GData.drawCount++;
-		if(cardID == 5)
+		if(cardID == (int)ListMgr.eCardsIndex.SSR)
 		{
 			GData.ssrCount++;
 			// Each SSR draw adds a tenth of fateData.earnMoney, e.g. 50 gives 5.
 			var fate = FateGearData.fateData.earnMoney/ 10f;
-			tempRmoney += fate;
+			_tempFatesand += fate;
 			GData.addMoney(fate);
 
 			// A crazy player who draws SSR gets the card and then dies with reason 3; -2 tells the
@@ -882,7 +882,7 @@ public class PlayerData
 		{
 			string s1 = CardData.getInfo(i,true) + ": ";
 
-			string s2 = ((float)cardWeight[i] / (float)total* 100).ToString("F2") + "%";
+			string s2 = ((float)cardWeight[i] / total* 100).ToString("F2") + "%";
 			s1 += s2;
 			s+= s1 + "\n";
 			chanceAry[i]  = s2;
@@ -896,9 +896,9 @@ public class PlayerData
 	/// Negative values are allowed; the weight is floored at 0, but the offset on a common card
 	/// still uses the full value.
 	/// </summary>
-	public void increaseCardWeight(int cardID,int value1)
+	public void increaseCardWeight(int cardID,int value)
 	{
-		cardWeight[cardID]+= value1;
+		cardWeight[cardID]+= value;
 
 		if(cardWeight[cardID] < 0)
 		{
@@ -909,26 +909,26 @@ public class PlayerData
 		// card above its floor is changed.
 		if(cardWeight[0] > 55.44f)
 		{
-			cardWeight[0] -= value1;
+			cardWeight[0] -= value;
 		}
 		else if(cardWeight[1] > 32.01f)
 		{
-			cardWeight[1] -= value1;
+			cardWeight[1] -= value;
 
 		}
 		else if(cardWeight[2] > 21.45f)
 		{
-			cardWeight[2] -= value1;
+			cardWeight[2] -= value;
 
 		}
 		else if(cardWeight[3] > 15.84f)
 		{
-			cardWeight[3] -= value1;
+			cardWeight[3] -= value;
 
 		}
 		else if(cardWeight[4] > 10.56f)
 		{
-			cardWeight[4] -= value1;
+			cardWeight[4] -= value;
 
 		}
 	}
@@ -954,23 +954,22 @@ public class PlayerData
 	}
 
 
-    public void SaveTime(float time, TimeType timeTYpe)
+    public void SaveTime(float time, TimeType timeType)
     {
-        // This field shadows UnityEngine.Time inside the class, so Time here is the key string.
-        PlayerPrefs.SetFloat(Time, time);
-        SaveLocalTimeType(timeTYpe);
+        PlayerPrefs.SetFloat(m_Time, time);
+        SaveLocalTimeType(timeType);
 
     }
-    string Time = "TIME";
-    string LocalTime = "LOCALTIME";
-    string m_TimeTYpe = "TIMETYPE";
+    string m_Time = "TIME";
+    string m_LocalTime = "LOCALTIME";
+    string m_TimeType = "TIMETYPE";
     public float GetTimeData()
     {
-        if (!PlayerPrefs.HasKey(Time))
+        if (!PlayerPrefs.HasKey(m_Time))
         {
-            PlayerPrefs.SetFloat(Time, 120.0f);
+            PlayerPrefs.SetFloat(m_Time, 120.0f);
         }
-        return PlayerPrefs.GetFloat(Time);
+        return PlayerPrefs.GetFloat(m_Time);
     }
     public void AddGiftReward(int index, int count = 1)
     {
@@ -982,22 +981,22 @@ public class PlayerData
     public void SaveLocalTime()
     {
         // Kept as text, since a float cannot hold a file time exactly.
-        PlayerPrefs.SetString(LocalTime, System.DateTime.Now.ToFileTime().ToString());
+        PlayerPrefs.SetString(m_LocalTime, System.DateTime.Now.ToFileTime().ToString());
     }
     public long GetSaveLocalTime()
     {
-        return long.Parse(PlayerPrefs.GetString(LocalTime, "0"));
+        return long.Parse(PlayerPrefs.GetString(m_LocalTime, "0"));
     }
-    public void SaveLocalTimeType(TimeType timeTYpe)
+    public void SaveLocalTimeType(TimeType timeType)
     {
-        PlayerPrefs.SetInt(m_TimeTYpe, (int)timeTYpe);
+        PlayerPrefs.SetInt(m_TimeType, (int)timeType);
     }
     public TimeType GetSaveTimeType()
     {
-        if (!PlayerPrefs.HasKey(m_TimeTYpe))
+        if (!PlayerPrefs.HasKey(m_TimeType))
         {
-            PlayerPrefs.SetInt(m_TimeTYpe, (int)TimeType.alr);
+            PlayerPrefs.SetInt(m_TimeType, (int)TimeType.alr);
         }
-        return (TimeType)PlayerPrefs.GetInt(m_TimeTYpe);
+        return (TimeType)PlayerPrefs.GetInt(m_TimeType);
     }
 }
