@@ -84,18 +84,17 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     void I_UIPanel.close()
     {
         newRecordPt.gameObject.SetActive(false);
-        // Walks every alert child by index; the start value is the child count, so an empty layer
-        // destroys nothing and Destroy only takes effect at frame end, keeping the indices stable
-        // during the loop.
-        for (int i = alertLayer.childCount, max = 0; max < i; max++)
+        // Walks every alert child by index; Destroy only takes effect at frame end, keeping the
+        // indices stable during the loop.
+        for (int i = 0, max = alertLayer.childCount; i < max; i++)
         {
-            Destroy(alertLayer.GetChild(max).gameObject);
+            Destroy(alertLayer.GetChild(i).gameObject);
         }
         tipsSSRObj.SetActive(false);
         this.gameObject.SetActive(false);
         if (pd != null)
         {
-            pd.dispatcher.removeListener("PlayerData_Sick", tipDisease);
+            pd.dispatcher.removeListener(PlayerData.SICK, tipDisease);
         }
     }
     void I_UIPanel.initData()
@@ -106,7 +105,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     
         // Paired with the removeListener in close; opening the panel twice without closing would
         // register tipDisease twice.
-        pd.dispatcher.addListener("PlayerData_Sick", tipDisease);
+        pd.dispatcher.addListener(PlayerData.SICK, tipDisease);
 
         // Runs before initGenius and updatePlayerState so chanceAry is filled before tipSsrChance
         // reads chanceAry[5] one second later.
@@ -280,7 +279,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
             }
             // Card 5 gets its own popup; the fate sand amount shown is earnMoney divided by 10 as
             // a float, so 25 shows "+2.5".
-            if (cid == 5)
+            if (cid == (int)ListMgr.eCardsIndex.SSR)
             {
                 tipsSSRObj.SetActive(true);
                 tipsSSRObj.transform.Find("SSRTip/fatesand/num").GetComponent<Text>().text = "+"+ FateGearData.fateData.earnMoney / 10f;
@@ -312,16 +311,16 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
             {
                 // In combo100 mode the score is the number of card 5 held when money runs out;
                 // only a strictly higher count replaces the record and reports it.
-                int drawCardCount = pd.inv.getCount(5);
-                if (drawCardCount > GData.combo100ModeMaxCount)
+                int ssrCount = pd.inv.getCount((int)ListMgr.eCardsIndex.SSR);
+                if (ssrCount > GData.combo100ModeMaxCount)
                 {
-                    GData.combo100ModeMaxCount = drawCardCount;
+                    GData.combo100ModeMaxCount = ssrCount;
                     AchievementMgr.instance.reportScore("com.quanera.drawcardlife.combo100", GData.combo100ModeMaxCount);
                     UIMgr.instance.gameMain.newRecordPt.gameObject.SetActive(true);
                 }
                 // Both "comboresult" plus count plus "%" and the money value are passed through
                 // string.Format, so the term can place the money with {0}.
-                alert(string.Format(LocalizationManager.GetTermTranslation("comboresult") + drawCardCount + "%", PlayerData.instance.money),()=> {
+                alert(string.Format(LocalizationManager.GetTermTranslation("comboresult") + ssrCount + "%", PlayerData.instance.money),()=> {
                   
                     UIMgr.instance.showPanel("titlePanel");
                 });
@@ -347,7 +346,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     {
         // Normal mode with 100 or more of card 5 counts as a win; every other path goes to game
         // over. The save is deleted in both branches.
-        if (pd.inv.getCount(5)>=100 && GData.gameMode== eGameMode.normal)
+        if (pd.inv.getCount((int)ListMgr.eCardsIndex.SSR)>=100 && GData.gameMode== eGameMode.normal)
         {
             gameWin();
             PlayerData.instance.delData();
@@ -527,10 +526,9 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
         foreach (int key in pd.tradeSys.todayDealCardDc.Keys)
         {
             cardObjs[i].transform.Find("card1").GetComponent<Text>().text = "<color=#FBE637FF>" + CardData.getInfo(key, false) + "</color>";
-            string temp = pd.tradeSys.todayDealCardDc[key];
             // A deal value has the form "cardId_count", split into the card paid and how many of
             // it are needed.
-            string[] ary = temp.Split('_');
+            string[] ary = pd.tradeSys.todayDealCardDc[key].Split('_');
             int aCardID = int.Parse(ary[0]);
             int aCardNum = int.Parse(ary[1]);
 
@@ -795,7 +793,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     public void showObj(GameObject obj)
     {
         obj.SetActive(true);
-        obj.transform.DOScale(new Vector3(0.5f,0.5f,1), 0.3f).From().SetEase(Ease.OutBack); ;
+        obj.transform.DOScale(new Vector3(0.5f,0.5f,1), 0.3f).From().SetEase(Ease.OutBack);
     }
 
     public void closeObj(GameObject obj)
@@ -814,7 +812,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
         tipsSSRObj.SetActive(false);
         if (GData.gameMode== eGameMode.normal)
         {
-            if (pd.inv.getCount(5) >= 100)
+            if (pd.inv.getCount((int)ListMgr.eCardsIndex.SSR) >= 100)
             {
                 gameWin();
                 PlayerData.instance.delData();
@@ -848,7 +846,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 
     void tipDisease(Message msg)
     {
-        // Only the latest message per name is kept; a repeated "PlayerData_Sick" event overwrites
+        // Only the latest message per name is kept; a repeated PlayerData.SICK event overwrites
         // the earlier one instead of piling up.
         msgDc[msg.name] = msg;
     }
