@@ -27,7 +27,7 @@ public class TimeR
 	/// </summary>
 	public string m_Update()
 	{
-		_time(Time.deltaTime);
+		ReduceTime(Time.deltaTime);
 		int left = (int)System.Math.Ceiling(time);
 		return (left / 60).ToString("00") + ":" + (left % 60).ToString("00");
 	}
@@ -53,7 +53,7 @@ public class TimeR
 		PlayerData.instance.SaveTime(time, timeType);
 	}
 
-	public void _time(float seconds)
+	public void ReduceTime(float seconds)
 	{
 		time -= seconds;
 		if (time < 0)

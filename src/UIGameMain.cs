@@ -1039,7 +1039,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
     /// <param name="time"></param>
     public void ReduceGiftBagTime(float time)
     {
-        timeR._time(time);
+        timeR.ReduceTime(time);
     }
 
 
