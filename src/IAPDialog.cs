@@ -139,8 +139,8 @@ public class IAPDialog : MonoBehaviour, IStoreListener
         iapppay = tIapppayObj.GetComponent<AndroidIapppay> ();
 
         iapppay.init ();
-        iapppay._paySuccess = new AndroidIapppay.PaySuccess (paySuccess);
-        iapppay._payCallback = new AndroidIapppay.PayCallback (payCallback);
+        iapppay._paySuccess = paySuccess;
+        iapppay._payCallback = payCallback;
     }
 
     private void paySuccess ()

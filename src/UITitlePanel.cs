@@ -227,9 +227,9 @@ public class UITitlePanel : MonoBehaviour, I_UIPanel {
 					GData.addMoney (tempFS);
 				},(
 					delegate {
-						RaldabexAD.ins.showRewardedVideo(new UnityAction(()=>{
+						RaldabexAD.ins.showRewardedVideo(()=>{
 							GData.addMoney (tempFS * 2f);
-						}));
+						});
 						
 					}), 
 				ScriptLocalization.Get ("ok"), ScriptLocalization.Get ("button_double")
@@ -242,8 +242,7 @@ public class UITitlePanel : MonoBehaviour, I_UIPanel {
 		// The fate gear view is made once and reused; close hides it.
 		if (fateObj == null) 
 		{
-			GameObject go = Instantiate (fateGearPrb) as GameObject;
-			fateObj = go;
+			fateObj = Instantiate (fateGearPrb);
 		}
 
 		fateObj.transform.SetParent (fategearLayer);
@@ -257,9 +256,7 @@ public class UITitlePanel : MonoBehaviour, I_UIPanel {
 
 	public void alert (string info, UnityAction act=null)
 	{
-		GameObject go = Instantiate (alertPrb) as GameObject;
-
-		GameObject alertObj = (GameObject)go;
+		GameObject alertObj = Instantiate (alertPrb);
 		alertObj.transform.SetParent(alertLayer);
 		alertObj.transform.localScale = Vector3.one;
 		alertObj.transform.localPosition = Vector3.zero;
@@ -270,9 +267,9 @@ public class UITitlePanel : MonoBehaviour, I_UIPanel {
 		{
 			// A given action replaces the ok button's existing listeners; the destroy listener is
 			// added after it, so the alert always closes.
-			Button.ButtonClickedEvent abtn = new Button.ButtonClickedEvent();
-			abtn.AddListener(act);
-			alertObj.transform.Find("content/ok").GetComponent<Button>().onClick = abtn;
+			Button.ButtonClickedEvent evt = new Button.ButtonClickedEvent();
+			evt.AddListener(act);
+			alertObj.transform.Find("content/ok").GetComponent<Button>().onClick = evt;
 		}
 
 		alertObj.transform.Find ("content/ok").GetComponent<Button> ().onClick.AddListener (delegate {
