@@ -61,11 +61,11 @@ public class Inv
         return false;
     }
 
-    public bool tradeCard(int aID, int bID, int Anum = 1)
+    public bool tradeCard(int aID, int bID, int aNum = 1)
     {
         // Only the given card is taken in bulk; exactly one card of the other id is always given
         // back.
-        if (consume(aID, Anum))
+        if (consume(aID, aNum))
         {
             Add(bID);
             return true;
@@ -75,9 +75,7 @@ public class Inv
 
     public bool hasCard(int cardID, int num = 1)
     {
-        int end = inv.Count;
-
-        for (int i = 0; i < end; i++)
+        for (int i = 0; i < inv.Count; i++)
         {
             if (inv[i].id == cardID && inv[i].count >= num)
             {
@@ -89,9 +87,7 @@ public class Inv
 
     public int getCount(int cardID)
     {
-        int end = inv.Count;
-
-        for (int i = 0; i < end; i++)
+        for (int i = 0; i < inv.Count; i++)
         {
             if (inv[i].id == cardID)
             {
