@@ -41,7 +41,7 @@ public class UIRankPanel : MonoBehaviour, I_UIPanel {
 		drawCount.text = "" + GData.drawCount;
 		ssrCount.text = "" + GData.ssrCount;
 		// "P3" gives three decimals as a percentage, e.g. 3/400 shows as "0.750 %".
-		chance.text = (GData.drawCount > 0) ? ((float)GData.ssrCount / (float)GData.drawCount).ToString("P3"):"0.000%";
+		chance.text = (GData.drawCount > 0) ? ((float)GData.ssrCount / GData.drawCount).ToString("P3"):"0.000%";
 		maxDay.text = "" + GData.maxDays;
 		playTime.text = TotalTime.instance.time;
 		minDay.text = "" + GData.minDaysBeat;
