@@ -33,7 +33,7 @@ public class UIFateGear : MonoBehaviour
 
         GData.isOpenFateGear = true;   
 
-        updateView2 ();
+        updateSelectedGear ();
 
         IAPBtn.SetActive (GameConfig.ins.hasIAP);
         freeBtn.SetActive (GameConfig.ins.hasAD);
@@ -89,7 +89,7 @@ public class UIFateGear : MonoBehaviour
         moneyTxt.text = GData.fixMoney + string.Empty;
     }
 
-    void updateView2 ()
+    void updateSelectedGear ()
     {
         if (selectToggle.name == "ssr") {
             updateItem (fateData.SSRMoneyAry, fateData.SSRAry, fateData.SSRLv);
@@ -128,7 +128,7 @@ public class UIFateGear : MonoBehaviour
     {
         if (toggle.isOn) {
             selectToggle = toggle;
-            updateView2 ();
+            updateSelectedGear ();
         }
     }
 
@@ -195,7 +195,7 @@ public class UIFateGear : MonoBehaviour
             if (fateData.lvUpSSR ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 if (PlayerData.instance != null && !PlayerData.instance.isDie) {
                     PlayerData.instance.increaseCardWeight (5, fateData.ssr - fateData.SSRAry [fateData.SSRLv - 1]);
                 }
@@ -205,14 +205,14 @@ public class UIFateGear : MonoBehaviour
             if (fateData.lvUpEarn ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 return;
             }
         } else if (selectToggle.name == "food") {
             if (fateData.lvUpFood ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 if (PlayerData.instance != null && !PlayerData.instance.isDie) {
                     PlayerData.instance.increaseCardWeight (6, fateData.food - fateData.foodAry [fateData.foodLv - 1]);
                 }
@@ -222,7 +222,7 @@ public class UIFateGear : MonoBehaviour
             if (fateData.lvUpWater ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 if (PlayerData.instance != null && !PlayerData.instance.isDie) {
                     PlayerData.instance.increaseCardWeight (7, fateData.water - fateData.waterAry [fateData.waterLv - 1]);
                 }
@@ -232,7 +232,7 @@ public class UIFateGear : MonoBehaviour
             if (fateData.lvUpMedic ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 if (PlayerData.instance != null && !PlayerData.instance.isDie) {
                     PlayerData.instance.increaseCardWeight (8, fateData.medic - fateData.medicAry [fateData.medicLv - 1]);
                     PlayerData.instance.increaseCardWeight (9, fateData.medic - fateData.medicAry [fateData.medicLv - 1]);
@@ -246,7 +246,7 @@ public class UIFateGear : MonoBehaviour
             if (fateData.lvUpDaily ()) {
                 SoundMgr.instance.playEft ("sfx/lever");
                 pt.Play ();
-                updateView2 ();
+                updateSelectedGear ();
                 return;
             }
         }
