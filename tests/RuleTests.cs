@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, called as the game calls them.</summary>
+/// <summary>The rules play rests on, called as the game calls them.</summary>
 public class RuleTests
 {
 	/// <summary>A new run in a new save folder, as the title starts one.</summary>

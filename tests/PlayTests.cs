@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 using static Game;
 
-/// <summary>One test a job, run through the host's scene as a player runs it.</summary>
-public class JobTests
+/// <summary>What a player does, run through the host's scene as a player runs it.</summary>
+public class PlayTests
 {
 	[Fact]
 	public void LaunchShowsTitleAndDailyBonusOncePerDay()
